@@ -54,6 +54,7 @@ namespace UnityEngine
                 .Select(t => (Vector2?)new Vector2(t.position.x, Screen.height - t.position.y)).FirstOrDefault();
             foreach (var b in Behaviours())
             {
+                // Each OnGUI starts with the colour white; the skin's changes stay.
                 GUI.color = Color.white;
                 Send(b, "OnGUI");
             }
