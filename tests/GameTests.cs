@@ -9,6 +9,8 @@ using Xunit;
 
 public class GameTests : IDisposable
 {
+    // The main menu's buttons: Play (drawn with a blank text), About, Settings and Quit.
+    static readonly string[] MainMenu = { " ", "About", "Settings", "Quit" };
     readonly StringWriter output = new StringWriter();
     readonly TextWriter console = Console.Out;
 
@@ -69,13 +71,13 @@ public class GameTests : IDisposable
         Play("press AcceptCookies", "wait 900");
         Assert.Equal(1, PlayerPrefs.GetInt("cookieLawAccept5"));
         Assert.Equal(1, Printed("Scene loaded: Player"));
-        Assert.Equal(new[] { " ", "About", "Settings", "Quit" }, Drawn("button"));
+        Assert.Equal(MainMenu, Drawn("button"));
 
         Game.Start();
         Play("wait 1");
         Assert.Null(Find<CookieConsent>());
         Play("wait 900");
-        Assert.Equal(new[] { " ", "About", "Settings", "Quit" }, Drawn("button"));
+        Assert.Equal(MainMenu, Drawn("button"));
     }
 
     [Fact]
@@ -117,7 +119,7 @@ public class GameTests : IDisposable
         Play("touch 640 680", "touch 640 680", "wait 1");
         Assert.Contains("Settings", Drawn("label"));
         Play("touch 640 680", "wait 1");
-        Assert.Equal(new[] { " ", "About", "Settings", "Quit" }, Drawn("button"));
+        Assert.Equal(MainMenu, Drawn("button"));
         Play("touch 1170 680");
         Assert.True(Engine.quit);
     }
@@ -267,7 +269,7 @@ public class GameTests : IDisposable
         Play("touch 42 42", "wait 1");
         Assert.Equal(2, Printed("Scene loaded: Main scene"));
         Assert.Equal(0, info.HorseS.GetComponent<AudioSource>().volume);
-        Assert.Equal(new[] { " ", "About", "Settings", "Quit" }, Drawn("button"));
+        Assert.Equal(MainMenu, Drawn("button"));
     }
 
     [Fact]
@@ -330,7 +332,7 @@ public class GameTests : IDisposable
         var place = new[] { "FirstPlaceTexture", "SecondPlaceTexture", "ThirdPlaceTexture" }[info.finishPos - 1];
         Assert.Equal(new[] { place, "home2" }, Drawn("texture"));
         Play("touch 640 440", "wait 1");
-        Assert.Equal(new[] { " ", "About", "Settings", "Quit" }, Drawn("button"));
+        Assert.Equal(MainMenu, Drawn("button"));
     }
 
     [Fact]
