@@ -299,14 +299,15 @@ public class Menus : MonoBehaviour
         }
 
         // The intro is drawn last so it covers the menus. Step 1 adds 0.2 × deltaTime on each
-        // OnGUI call until introTime reaches 1.5. Step 2 subtracts at the same rate down to 0.
+        // repaint until introTime reaches 1.5. Step 2 subtracts at the same rate down to 0.
         // Step 3 restarts at 1 so the fade-out begins fully opaque, then falls at 0.4 × deltaTime
         // until introStep becomes 0.
         if (introStep >= 1)
         {
+            float deltaTime = Event.current.type == EventType.Repaint ? Time.deltaTime : 0f;
             if (introStep == 1)
             {
-                introTime += Time.deltaTime * 0.2f;
+                introTime += deltaTime * 0.2f;
                 if (introTime >= 1.5f)
                 {
                     introStep = 2;
@@ -314,7 +315,7 @@ public class Menus : MonoBehaviour
             }
             if (introStep == 2)
             {
-                introTime -= Time.deltaTime * 0.2f;
+                introTime -= deltaTime * 0.2f;
                 if (introTime <= 0)
                 {
                     introTime = 1;
@@ -323,7 +324,7 @@ public class Menus : MonoBehaviour
             }
             if (introStep == 3)
             {
-                introTime -= Time.deltaTime * 0.4f;
+                introTime -= deltaTime * 0.4f;
                 // From here on the backdrop below is drawn with this alpha, so it fades out while
                 // the menus beneath show through.
                 GUI.color = new Color(1, 1, 1, introTime);

@@ -16,6 +16,7 @@ public class PlayerController : MonoBehaviour
 				this.mainCamera.transform.localEulerAngles = Vector3.Lerp(this.mainCamera.transform.localEulerAngles, new Vector3(0f, 0f, 0f), Time.deltaTime * 3f);
 			}
 			this.turnAngle = 0f;
+			this.IsLookingBack = false;
 			if (Input.touchCount > 0)
 			{
 				foreach (Touch touch in Input.touches)
@@ -49,10 +50,6 @@ public class PlayerController : MonoBehaviour
 					{
 						this.IsLookingBack = true;
 					}
-					else
-					{
-						this.IsLookingBack = false;
-					}
 					if (new Rect(10f, (float)(Screen.height - 74), 64f, 64f).Contains(touch.position))
 					{
 						this.playerInfo.HorseS.GetComponent<AudioSource>().volume = 0f;
@@ -60,7 +57,7 @@ public class PlayerController : MonoBehaviour
 						this.Menus.loadingScreen = true;
 						Application.LoadLevel("Main scene");
 					}
-					if (new Rect((float)(Screen.width / 2 - 128), (float)(Screen.height / 2 - 114), 256f, 64f).Contains(touch.position))
+					if (this.playerInfo.raceFinished && new Rect((float)(Screen.width / 2 - 128), (float)(Screen.height / 2 - 114), 256f, 64f).Contains(touch.position))
 					{
 						this.playerInfo.HorseS.GetComponent<AudioSource>().volume = 0f;
 						this.playerInfo.CartS.GetComponent<AudioSource>().volume = 0f;

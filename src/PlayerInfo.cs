@@ -199,6 +199,7 @@ public class PlayerInfo : MonoBehaviour {
 
 					Cart.GetComponent<Animation>()["Gallop"].speed=0;
 					controller.gallopSpeed=0;
+					controller.speedBoost=0;
 					controller.turnAngle=0;
 					AdmobAd.Instance().LoadInterstitialAd();
 				}

@@ -29,6 +29,15 @@ namespace UnityEngine
         public static void DrawTexture(Rect position, Texture image) => drawn.Add(("texture", image.name, null, position, color));
     }
 
+    // OnGUI runs once a frame here, for the repaint.
+    public class Event
+    {
+        public static Event current = new Event();
+        public EventType type = EventType.Repaint;
+    }
+
+    public enum EventType { Repaint }
+
     public class GUISkin
     {
         public GUIStyle label = new GUIStyle { name = "label" };

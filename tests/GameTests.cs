@@ -320,8 +320,14 @@ public class GameTests : IDisposable
     public void AfterFiveLapsThePlaceShowsTheCartStopsAndHomeGoesBackToTheMenu()
     {
         var info = StartRace();
-        Play("wait 50", "tilt -0.31");
-        for (int i = 0; i < 7000 && !info.raceFinished; i++) Play("wait 1");
+        Play("touch 640 440", "wait 49", "tilt -0.31");
+        Assert.True(info.raceStarted);
+        for (int i = 0; i < 7000 && !info.raceFinished; i++)
+        {
+            // A pickup's boost still runs as the cart crosses the line.
+            if (info.currentLap == 5 && info.currentCheckpoint == 8) info.controller.speedBoost = 3;
+            Play("wait 1");
+        }
         Assert.True(info.raceFinished);
         Assert.Equal(6, info.currentLap);
         Assert.Equal(1, Printed("Interstitial ad requested"));
