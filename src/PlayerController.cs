@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class PlayerController : MonoBehaviour
@@ -29,7 +28,7 @@ public class PlayerController : MonoBehaviour
 							{
 								this.turnAngle = -0.6f;
 							}
-							else if (new Rect((float)(Screen.width - 276), 20f, 256f, 256f).Contains(touch.position))
+							else if (new Rect(Screen.width - 276, 20f, 256f, 256f).Contains(touch.position))
 							{
 								this.turnAngle = 0.6f;
 							}
@@ -40,24 +39,24 @@ public class PlayerController : MonoBehaviour
 							{
 								this.turnAngle = -0.6f;
 							}
-							else if (new Rect((float)(Screen.width - 138), 10f, 128f, 128f).Contains(touch.position))
+							else if (new Rect(Screen.width - 138, 10f, 128f, 128f).Contains(touch.position))
 							{
 								this.turnAngle = 0.6f;
 							}
 						}
 					}
-					if (new Rect(84f, (float)(Screen.height - 74), 64f, 64f).Contains(touch.position))
+					if (new Rect(84f, Screen.height - 74, 64f, 64f).Contains(touch.position))
 					{
 						this.IsLookingBack = true;
 					}
-					if (new Rect(10f, (float)(Screen.height - 74), 64f, 64f).Contains(touch.position))
+					if (new Rect(10f, Screen.height - 74, 64f, 64f).Contains(touch.position))
 					{
 						this.playerInfo.HorseS.GetComponent<AudioSource>().volume = 0f;
 						this.playerInfo.CartS.GetComponent<AudioSource>().volume = 0f;
 						this.Menus.loadingScreen = true;
 						Application.LoadLevel("Main scene");
 					}
-					if (this.playerInfo.raceFinished && new Rect((float)(Screen.width / 2 - 128), (float)(Screen.height / 2 - 114), 256f, 64f).Contains(touch.position))
+					if (this.playerInfo.raceFinished && new Rect(Screen.width / 2 - 128, Screen.height / 2 - 114, 256f, 64f).Contains(touch.position))
 					{
 						this.playerInfo.HorseS.GetComponent<AudioSource>().volume = 0f;
 						this.playerInfo.CartS.GetComponent<AudioSource>().volume = 0f;
@@ -128,10 +127,10 @@ public class PlayerController : MonoBehaviour
 		{
 			if (this.speedBoost > 0f)
 			{
-				GUI.DrawTexture(new Rect((float)(Screen.width / 2 - 170), (float)(Screen.height / 2 - 150), 340f, 60f), this.speedl);
-				GUI.DrawTexture(new Rect((float)(Screen.width / 2 - 150), (float)(Screen.height / 2 - 80), 300f, 5f), this.speedb);
-				GUI.DrawTexture(new Rect((float)(Screen.width / 2 - 149), (float)(Screen.height / 2 - 79), 300f * this.speedBoost / 3f, 3f), this.speedb2);
-				GUI.DrawTexture(new Rect(Screen.width / 2 - 156 + 292f * this.speedBoost / 3f, (float)(Screen.height / 2 - 110), 32f, 32f), this.speedf);
+				GUI.DrawTexture(new Rect(Screen.width / 2 - 170, Screen.height / 2 - 150, 340f, 60f), this.speedl);
+				GUI.DrawTexture(new Rect(Screen.width / 2 - 150, Screen.height / 2 - 80, 300f, 5f), this.speedb);
+				GUI.DrawTexture(new Rect(Screen.width / 2 - 149, Screen.height / 2 - 79, 300f * this.speedBoost / 3f, 3f), this.speedb2);
+				GUI.DrawTexture(new Rect(Screen.width / 2 - 156 + 292f * this.speedBoost / 3f, Screen.height / 2 - 110, 32f, 32f), this.speedf);
 			}
 			GUI.DrawTexture(new Rect(10f, 10f, 64f, 64f), this.home);
 			if (!this.IsLookingBack)
@@ -148,38 +147,38 @@ public class PlayerController : MonoBehaviour
 				{
 					if (this.turnAngle < -0.01)
 					{
-						GUI.DrawTexture(new Rect(276f, (float)(Screen.height - 276), -256f, 256f), this.steerp);
+						GUI.DrawTexture(new Rect(276f, Screen.height - 276, -256f, 256f), this.steerp);
 					}
 					else
 					{
-						GUI.DrawTexture(new Rect(276f, (float)(Screen.height - 276), -256f, 256f), this.steer);
+						GUI.DrawTexture(new Rect(276f, Screen.height - 276, -256f, 256f), this.steer);
 					}
 					if (this.turnAngle > 0.01)
 					{
-						GUI.DrawTexture(new Rect((float)(Screen.width - 276), (float)(Screen.height - 276), 256f, 256f), this.steerp);
+						GUI.DrawTexture(new Rect(Screen.width - 276, Screen.height - 276, 256f, 256f), this.steerp);
 					}
 					else
 					{
-						GUI.DrawTexture(new Rect((float)(Screen.width - 276), (float)(Screen.height - 276), 256f, 256f), this.steer);
+						GUI.DrawTexture(new Rect(Screen.width - 276, Screen.height - 276, 256f, 256f), this.steer);
 					}
 				}
 				if (Screen.height <= 720)
 				{
 					if (this.turnAngle < -0.01)
 					{
-						GUI.DrawTexture(new Rect(138f, (float)(Screen.height - 138), -128f, 128f), this.steerp);
+						GUI.DrawTexture(new Rect(138f, Screen.height - 138, -128f, 128f), this.steerp);
 					}
 					else
 					{
-						GUI.DrawTexture(new Rect(138f, (float)(Screen.height - 138), -128f, 128f), this.steer);
+						GUI.DrawTexture(new Rect(138f, Screen.height - 138, -128f, 128f), this.steer);
 					}
 					if (this.turnAngle > 0.01)
 					{
-						GUI.DrawTexture(new Rect((float)(Screen.width - 138), (float)(Screen.height - 138), 128f, 128f), this.steerp);
+						GUI.DrawTexture(new Rect(Screen.width - 138, Screen.height - 138, 128f, 128f), this.steerp);
 					}
 					else
 					{
-						GUI.DrawTexture(new Rect((float)(Screen.width - 138), (float)(Screen.height - 138), 128f, 128f), this.steer);
+						GUI.DrawTexture(new Rect(Screen.width - 138, Screen.height - 138, 128f, 128f), this.steer);
 					}
 				}
 			}

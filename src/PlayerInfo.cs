@@ -40,7 +40,7 @@ public class PlayerInfo : MonoBehaviour {
 
 	void Awake () {
 		DontDestroyOnLoad(transform.gameObject);
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	}
 
 	void Start () {
