@@ -131,7 +131,7 @@ public static class Game
         controller.head = Make("head", horse).transform;
     }
 
-    static void MainScene() => Add<test>(Make("Backdrop"));
+    static void MainScene() => Add<SlowTurn>(Make("Backdrop"));
 
     // A point of the track, a circle of radius 50 round the Path, degrees past the start line.
     static Vector3 Track(double degrees) =>

@@ -346,7 +346,7 @@ public class GameTests : IDisposable
     {
         Game.Start();
         Play("press AcceptCookies", "wait 50");
-        var backdrop = Find<test>().transform;
+        var backdrop = Find<SlowTurn>().transform;
         Assert.InRange(backdrop.localEulerAngles.y, 5, 25);
         Play("wait 400");
         Assert.Equal(30, backdrop.localEulerAngles.y, 0);
