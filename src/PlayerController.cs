@@ -65,10 +65,6 @@ public class PlayerController : MonoBehaviour
 					}
 				}
 			}
-			else
-			{
-				this.IsLookingBack = false;
-			}
 			if (this.speedBoost > 0f)
 			{
 				this.gallopSpeed = 18f;
